@@ -1,0 +1,16 @@
+using UnityEngine;
+
+using CR = CharacterRenderData;
+using CS = CharacterState;
+
+class BodyCollider : MonoBehaviour
+{
+	private void OnTriggerEnter2D(Collider2D _c_Other)
+	{
+		// Any tag containing "Soul" matches, so both soul colors are collected.
+		if( _c_Other.tag.Contains( "Soul" ) )
+		{
+			_c_Other.gameObject.SendMessage( "Disappear" );
+		}
+	}
+}

@@ -1,0 +1,61 @@
+namespace LitJson
+{
+  /// <summary>
+  /// Tokens the JSON reader reports to callers.
+  /// </summary>
+  public enum JsonToken
+  {
+    None = 0,
+    ObjectStart = 1,
+    PropertyName = 2,
+    ObjectEnd = 3,
+    ArrayStart = 4,
+    ArrayEnd = 5,
+    Int = 6,
+    Long = 7,
+    Double = 8,
+    Float = 9,
+    String = 10,
+    Boolean = 11,
+    Null = 12,
+  }
+
+  /// <summary>
+  /// Parser grammar symbols start at 65536, above every char code, so they cannot be confused with
+  /// single characters in the parse table.
+  /// </summary>
+  internal enum ParserToken
+  {
+    None = 65536,
+    Number = 65537,
+    True = 65538,
+    False = 65539,
+    Null = 65540,
+    CharSeq = 65541,
+    Char = 65542,
+    Text = 65543,
+    Object = 65544,
+    ObjectPrime = 65545,
+    Pair = 65546,
+    PairRest = 65547,
+    Array = 65548,
+    ArrayPrime = 65549,
+    Value = 65550,
+    ValueRest = 65551,
+    String = 65552,
+    End = 65553,
+    Epsilon = 65554,
+  }
+
+  /// <summary>
+  /// Conditions the writer tracks for the current context, such as inside an array or object.
+  /// </summary>
+  internal enum Condition
+  {
+    InArray = 0,
+    InObject = 1,
+    NotAProperty = 2,
+    Property = 3,
+    Value = 4,
+  }
+}
