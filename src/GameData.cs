@@ -2,26 +2,6 @@ using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
 
-public struct SubAchievement
-{
-	public int step;
-	public int value;
-	public eCondition condition;
-	public int point;
-	public string title;
-	public string description;
-	
-	public SubAchievement(int _step, int _value, eCondition _condition, int _point, string _title, string _desc)
-	{
-		step = _step;
-		value = _value;
-		condition = _condition;
-		point = _point;
-		title = _title;
-		description = _desc;
-	}
-}
-
 public class GameData
 {
 	public GameData()

@@ -162,3 +162,21 @@ public enum eStage
   RoadOfTrick = 6,
   Count = 7,
 }
+
+/// <summary>
+/// Index into UIManager_Lobby's view animators: the common view and the item view.
+/// </summary>
+public enum eUI
+{
+  View = 0,
+  ItemView = 1,
+}
+
+/// <summary>
+/// View numbers that UIManager_Lobby.OpenView switches on.
+/// </summary>
+public enum eView
+{
+  ItemType = 7,
+  EmptySlot = 8,
+}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using CR = CharacterRenderData;
-using CS = CharacterState;
 
 class HandCollider : MonoBehaviour
 {

@@ -37,7 +37,7 @@ public class ItemSlot_MainPlay : MonoBehaviour, IPointerDownHandler
 
             pItem_.gameObject.SetActive(true);
 
-            if ( eKind_== eItemSlot.eLife )
+            if ( eKind_== eItemSlot.Life )
             {
                 pLifeItemAnim_ = pItem_.gameObject.AddComponent<Animator>();
                 pLifeItemAnim_.enabled = false;
@@ -48,7 +48,7 @@ public class ItemSlot_MainPlay : MonoBehaviour, IPointerDownHandler
 
     public void EnableLifeAnim()
     {
-        if (eKind_ == eItemSlot.eLife && pLifeItemAnim_ != null)
+        if (eKind_ == eItemSlot.Life && pLifeItemAnim_ != null)
         {
             pLifeItemAnim_.enabled = true;
         }

@@ -9,6 +9,7 @@ class MainPlayCamera : MonoBehaviour
 	{
 		shared = this;
 		iRenderCount_ = 0;
+		InitCameraPosition();
 	}
 	
 	private void InitCameraPosition()
@@ -25,5 +26,11 @@ class MainPlayCamera : MonoBehaviour
 	{
 		// Counts rendered frames for the FPS display.
 		iRenderCount_++;
+		// The frame readiness path: after the first rendered frame, MainPlayManager may start.
+		if( !MainPlayManager.shared.bEnoughFrame_ )
+		{
+			MainPlayManager.shared.bEnoughFrame_ = true;
+			MainPlayManager.shared.CheckForUpdate();
+		}
 	}
 }

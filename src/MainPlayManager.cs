@@ -8,6 +8,7 @@ public class MainPlayManager : MonoBehaviour
 	public Stage		pStage_;
 	public HKPlayer		pHKPlayer_;
 	public TouchPad 	pTouchPad_;
+	public Decoration	pDecoration_;
 	public bool			bEnoughFrame_;
 	
 	private bool bUpdate_;
@@ -36,6 +37,7 @@ public class MainPlayManager : MonoBehaviour
 		useGUILayout = false;
 		
 		pStage_.Init();
+		pDecoration_.Init();
 	}
 	
 	// Use this for initialization
@@ -83,6 +85,7 @@ public class MainPlayManager : MonoBehaviour
 
 			fDeltaTime_ = fDeltaTime_ * fSpeedRate_ * fItemSpeed_;
 			pStage_.UpdateByDeltaTime( fDeltaTime_ );
+			pDecoration_.UpdateByDeltaTime( fDeltaTime_ );
 		}
 		else if( bLimitUpdate_ )
 		{

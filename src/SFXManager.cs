@@ -340,32 +340,32 @@ public class SFXManager : MonoBehaviour
 	void initSounds()
 	{
 		pSFXs_ = new AudioClip[(int)SFXKey.eSFXMAX];
-		pSFXs_[(int)SFXKey.eSFXBonus] = Resources.Load<AudioClip>("Sound/efx_bonus");
-		pSFXs_[(int)SFXKey.eSFXClick] = Resources.Load<AudioClip>("Sound/efx_click");
-		pSFXs_[(int)SFXKey.eSFXFalling] = Resources.Load<AudioClip>("Sound/efx_falling");
-		pSFXs_[(int)SFXKey.eSFXGameClear] = Resources.Load<AudioClip>("Sound/efx_gameclear");
-		pSFXs_[(int)SFXKey.eSFXGameOver] = Resources.Load<AudioClip>("Sound/efx_gameover");
-		pSFXs_[(int)SFXKey.eSFXGameStart] = Resources.Load<AudioClip>("Sound/efx_gamestart");
-		pSFXs_[(int)SFXKey.eSFXHookOK] = Resources.Load<AudioClip>("Sound/efx_hook_ok");
-		pSFXs_[(int)SFXKey.eSFXHooking] = Resources.Load<AudioClip>("Sound/efx_hooking");
-		pSFXs_[(int)SFXKey.eSFXItemAttacked] = Resources.Load<AudioClip>("Sound/efx_item_attacked");
-		pSFXs_[(int)SFXKey.eSFXItemBlue0] = Resources.Load<AudioClip>("Sound/efx_item_blue_0");
-		pSFXs_[(int)SFXKey.eSFXItemBlue1] = Resources.Load<AudioClip>("Sound/efx_item_blue_1");
-		pSFXs_[(int)SFXKey.eSFXItemBlue2] = Resources.Load<AudioClip>("Sound/efx_item_blue_2");
-		pSFXs_[(int)SFXKey.eSFXItemCasting] = Resources.Load<AudioClip>("Sound/efx_item_casting");
-		pSFXs_[(int)SFXKey.eSFXItemEffect] = Resources.Load<AudioClip>("Sound/efx_item_effect");
-		pSFXs_[(int)SFXKey.eSFXItemRed0] = Resources.Load<AudioClip>("Sound/efx_item_red_0");
-		pSFXs_[(int)SFXKey.eSFXItemRed1] = Resources.Load<AudioClip>("Sound/efx_item_red_1");
-		pSFXs_[(int)SFXKey.eSFXItemRed2] = Resources.Load<AudioClip>("Sound/efx_item_red_2");
-		pSFXs_[(int)SFXKey.eSFXItemRed3] = Resources.Load<AudioClip>("Sound/efx_item_red_3");
-		pSFXs_[(int)SFXKey.eSFXItemRed4] = Resources.Load<AudioClip>("Sound/efx_item_red_4");
-		pSFXs_[(int)SFXKey.eSFXJump] = Resources.Load<AudioClip>("Sound/efx_jump");
-		pSFXs_[(int)SFXKey.eSFXOriasRaven] = Resources.Load<AudioClip>("Sound/efx_orias_raven");
-		pSFXs_[(int)SFXKey.eSFXRaven] = Resources.Load<AudioClip>("Sound/efx_raven");
-		pSFXs_[(int)SFXKey.eSFXRun] = Resources.Load<AudioClip>("Sound/efx_run");
-		pSFXs_[(int)SFXKey.eSFXScream] = Resources.Load<AudioClip>("Sound/efx_scream");
-		pSFXs_[(int)SFXKey.eSFXSpeedUp] = Resources.Load<AudioClip>("Sound/efx_speedup");
-		pSFXs_[(int)SFXKey.eSFXTomble] = Resources.Load<AudioClip>("Sound/efx_tumble");
+		pSFXs_[(int)SFXKey.eBonus] = Resources.Load<AudioClip>("Sound/efx_bonus");
+		pSFXs_[(int)SFXKey.eClick] = Resources.Load<AudioClip>("Sound/efx_click");
+		pSFXs_[(int)SFXKey.eFalling] = Resources.Load<AudioClip>("Sound/efx_falling");
+		pSFXs_[(int)SFXKey.eGameClear] = Resources.Load<AudioClip>("Sound/efx_gameclear");
+		pSFXs_[(int)SFXKey.eGameOver] = Resources.Load<AudioClip>("Sound/efx_gameover");
+		pSFXs_[(int)SFXKey.eGameStart] = Resources.Load<AudioClip>("Sound/efx_gamestart");
+		pSFXs_[(int)SFXKey.eHookOK] = Resources.Load<AudioClip>("Sound/efx_hook_ok");
+		pSFXs_[(int)SFXKey.eHooking] = Resources.Load<AudioClip>("Sound/efx_hooking");
+		pSFXs_[(int)SFXKey.eItemAttacked] = Resources.Load<AudioClip>("Sound/efx_item_attacked");
+		pSFXs_[(int)SFXKey.eItemBlue0] = Resources.Load<AudioClip>("Sound/efx_item_blue_0");
+		pSFXs_[(int)SFXKey.eItemBlue1] = Resources.Load<AudioClip>("Sound/efx_item_blue_1");
+		pSFXs_[(int)SFXKey.eItemBlue2] = Resources.Load<AudioClip>("Sound/efx_item_blue_2");
+		pSFXs_[(int)SFXKey.eItemCasting] = Resources.Load<AudioClip>("Sound/efx_item_casting");
+		pSFXs_[(int)SFXKey.eItemEffect] = Resources.Load<AudioClip>("Sound/efx_item_effect");
+		pSFXs_[(int)SFXKey.eItemRed0] = Resources.Load<AudioClip>("Sound/efx_item_red_0");
+		pSFXs_[(int)SFXKey.eItemRed1] = Resources.Load<AudioClip>("Sound/efx_item_red_1");
+		pSFXs_[(int)SFXKey.eItemRed2] = Resources.Load<AudioClip>("Sound/efx_item_red_2");
+		pSFXs_[(int)SFXKey.eItemRed3] = Resources.Load<AudioClip>("Sound/efx_item_red_3");
+		pSFXs_[(int)SFXKey.eItemRed4] = Resources.Load<AudioClip>("Sound/efx_item_red_4");
+		pSFXs_[(int)SFXKey.eJump] = Resources.Load<AudioClip>("Sound/efx_jump");
+		pSFXs_[(int)SFXKey.eOriasRaven] = Resources.Load<AudioClip>("Sound/efx_orias_raven");
+		pSFXs_[(int)SFXKey.eRaven] = Resources.Load<AudioClip>("Sound/efx_raven");
+		pSFXs_[(int)SFXKey.eRun] = Resources.Load<AudioClip>("Sound/efx_run");
+		pSFXs_[(int)SFXKey.eScream] = Resources.Load<AudioClip>("Sound/efx_scream");
+		pSFXs_[(int)SFXKey.eSpeedUp] = Resources.Load<AudioClip>("Sound/efx_speedup");
+		pSFXs_[(int)SFXKey.eTumble] = Resources.Load<AudioClip>("Sound/efx_tumble");
 	}
 	
 	public void releaseSounds()
