@@ -137,7 +137,7 @@ public static class Scenes
 			BoxCollider2D c = g.AddComponent<BoxCollider2D>();
 			c.isTrigger = true;
 			c.size = new Vector2(40, 40);
-			c.offset = new Vector2(48, 180);
+			c.offset = new Vector2(48, 258);
 		});
 	}
 
@@ -155,6 +155,7 @@ public static class Scenes
 				BoxCollider2D c = g.AddComponent<BoxCollider2D>();
 				c.isTrigger = true;
 				c.size = new Vector2(16, 16);
+				c.offset = new Vector2(0, 78);
 				g.AddComponent<SoulScript>().pSoulDisappear_ = pDisappear;
 			});
 		Effect("CFXM_Hit_C White", false);
@@ -289,11 +290,12 @@ public static class Scenes
 		{
 			GameObject pSet = Make("BlockSet_" + i, pStage.transform);
 			pSet.layer = LayerMask.NameToLayer("Ground");
-			pSet.transform.position = new Vector3(-96 + 96 * i, 78, 0);
+			// At y 0, as Stage puts a set back when it recycles it; the floor's top is at y 78.
+			pSet.transform.position = new Vector3(-96 + 96 * i, 0, 0);
 			pSet.AddComponent<SpriteRenderer>();
 			BoxCollider2D c = pSet.AddComponent<BoxCollider2D>();
 			c.size = new Vector2(96, 78);
-			c.offset = new Vector2(48, -39);
+			c.offset = new Vector2(48, 39);
 			pSet.AddComponent<BlockSet>();
 			Make("Light", pSet.transform, typeof(Light));
 			Make("Eternal Flame", pSet.transform);

@@ -508,6 +508,7 @@ public class HKPlayer : MonoBehaviour
 		case eCharacterState.Die:
 			Debug.Log( "DIE!!!!!!!!!!!!" );
 			i_DieAniCount_ = 0;
+			e_DieState_ = eDieState.First;
 			MainPlayManager.shared.LimitUpdate();
 			p_Hooker_.DragBack();
 			rigidbody2D.isKinematic = true;
@@ -587,7 +588,7 @@ public class HKPlayer : MonoBehaviour
 			}
 			else if( _b_Jump == true )
 			{
-				if( e_HookerState_ == eHookerState.Detach )
+				if( e_HookerState_ == eHookerState.Detach || e_HookerState_ == eHookerState.Normal )
 				{
 					pAnim_.SetTrigger("t_Throw");
 					p_Hooker_.Throw();
