@@ -366,14 +366,14 @@ public class GameData
 	
 	public string GetTipMessage()
 	{
-		// With totals 5, 8, 10, a roll over [0, 10) picks tip 0 for 0..5, tip 1 for 6..8 and tip 2
-		// for 9. Needs at least one tip, or the last-element index is -1.
+		// With totals 5, 8, 10, a roll over [0, 10) picks tip 0 for 0..4, tip 1 for 5..7 and tip 2
+		// for 8..9, each by its frequency. Needs at least one tip, or the last-element index is -1.
 		int iTemp = UnityEngine.Random.Range(0, iTipFrequencyStack_[iTipFrequencyStack_.Count - 1]);
 		
 		int i = 0;
 		for(; i < iTipFrequencyStack_.Count; i++)
 		{
-			if(iTemp <= iTipFrequencyStack_[i])
+			if(iTemp < iTipFrequencyStack_[i])
 				break;
 		}
 		
