@@ -13,6 +13,8 @@ public static class Program
 	static void Frame()
 	{
 		Engine.Step(FRAME);
+		// A loaded scene shows its first frame (its Starts run) before the player can touch it.
+		if (sScene_ != Application.loadedLevelName) Engine.Step(FRAME);
 		ShowScene();
 	}
 
@@ -102,7 +104,7 @@ public static class Program
 	{
 		Scenes.Register();
 		Engine.Load("Logo");
-		ShowScene();
+		Frame();
 		string sLine;
 		while (!Engine.Quitting && (sLine = Console.ReadLine()) != null && Run(sLine)) { }
 		PlayerPrefs.Save();
