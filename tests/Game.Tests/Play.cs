@@ -42,6 +42,10 @@ public static class Play
 		Engine.Step(FRAME);
 	}
 
+	// A toggle turned on / a slider set by the player, then one frame.
+	public static void Toggle(string sName) { Find(sName).GetComponent<Toggle>().isOn = true; Engine.Step(FRAME); }
+	public static void Slide(string sName, float fValue) { Find(sName).GetComponent<Slider>().value = fValue; Engine.Step(FRAME); }
+
 	public static string Text(string sName) { return Find(sName).GetComponent<Text>().text; }
 
 	// Reads a private field, as a test looks into a script's state.
