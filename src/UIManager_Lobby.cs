@@ -878,6 +878,7 @@ public class UIManager_Lobby : MonoBehaviour
 							pUserData_.iItemCount_[iOpenItemViewBySlot_] = 0;
 							SetOneSlot( iOpenItemViewBySlot_, eItemSlot.Empty );
 							OpenItemSelect();
+							pUserData_.ImsiSave();
 						}
 					}
 				}
