@@ -11,6 +11,7 @@ public class GameOverView : MonoBehaviour
 	{
 		// Saving happens as soon as the game-over view appears.
 		UIManager_Play.shared.SaveData();
+		GameMaster.shared.UserData.ImsiSave();
 	}
 	
 	public void Restart()
