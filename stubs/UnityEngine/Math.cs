@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
 		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 right { get { return new Vector2(1, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
 		{
@@ -39,7 +38,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -120,11 +118,6 @@ namespace UnityEngine
 				a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 		}
-		public static Vector3 operator *(Quaternion q, Vector3 v)
-		{
-			Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0) * new Quaternion(-q.x, -q.y, -q.z, q.w);
-			return new Vector3(r.x, r.y, r.z);
-		}
 	}
 
 	public struct Color
@@ -148,9 +141,7 @@ namespace UnityEngine
 	{
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
