@@ -118,6 +118,7 @@ public class BGMManager : MonoBehaviour
             }
         }
         pBGMs_ = null;
+        iCurrBGM_ = BGMKey.eNone;
     }
 
     void initSounds()
@@ -182,8 +183,13 @@ public class BGMManager : MonoBehaviour
 
         if (pBGM_.isPlaying)
         {
-            // Asking for the track already playing does nothing, so it does not restart.
-            if (iCurrBGM_ == iKey) return;
+            // Asking for the track already playing keeps it, so it does not restart, and drops a
+            // pending fade-out to another track or to silence.
+            if (iCurrBGM_ == iKey)
+            {
+                bNeedToFadeoutBGM_ = false;
+                return;
+            }
 
             // Switching waits for the fade-out to finish in Update.
             bNeedToFadeoutBGM_ = true;
@@ -198,6 +204,9 @@ public class BGMManager : MonoBehaviour
     void playBGMNow(BGMKey iKey)
     {
         if (!bOn_) return;
+
+        // ClearManager drops the clip table; it is rebuilt at the next play.
+        if (pBGMs_ == null) initSounds();
 
         if (iCurrBGM_ != BGMKey.eNone)
         {

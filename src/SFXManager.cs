@@ -40,6 +40,7 @@ public class SFXInfo
 		bDelay_		 = bDelay;
 		
 		initGameObject();
+		fTime_		 = fTime;
 		
 		bWillReduceBGM_ = bWillReduceBGM;
 	}
@@ -123,6 +124,10 @@ public class SFXInfo
 	/// </summary>
 	void initGameObject()
 	{
+		if(SFXManager.shared.pSFXs_ == null) {
+			SFXManager.shared.initSounds();
+		}
+		
 		pGameObject_ = new GameObject();
 		
 		pGameObject_.transform.parent = SFXManager.shared.transform;
@@ -191,16 +196,18 @@ public class SFXInfo
 		
 		pGameObject_.audio.clip = SFXManager.shared.pSFXs_[(int)iLoopTail_];
 		fTime_ = SFXManager.shared.pSFXs_[(int)iLoopTail_].length;
+		pGameObject_.audio.Play();
 	}
 	
 	/// <summary>
-	/// For a random entry, iKey_ is never set, so the match is made against pKeys_ instead.
+	/// For a random entry, iKey_ is never set, so the match is made against pKeys_ instead. A
+	/// head-and-tail entry matches either key.
 	/// </summary>
 	public bool containsKey(SFXKey iKey)
 	{
 		if(!bRandom_)
 		{
-			return iKey_ == iKey;
+			return iKey_ == iKey || iLoopTail_ == iKey;
 		}
 		else
 		{
@@ -218,18 +225,20 @@ public class SFXInfo
 	
 	/// <summary>
 	/// Returns true only when the entry is finished and its object is gone, which tells the manager
-	/// to remove it. Looping entries always return false, so only stop() ends them.
+	/// to remove it. Looping entries always return false, so only stop() ends them; a delayed entry
+	/// ends when its delay is over, whether it will loop or not.
 	/// </summary>
 	public bool update()
 	{
 		fTime_ -= Time.deltaTime;
 		if(fTime_ < 0)
 		{
-			if(bLoop_)
+			if(bLoop_ && !bDelay_)
 			{
 				if(bRandom_)
 				{
 					randomClip();
+					pGameObject_.audio.Play();
 				}
 				return false;
 			}
@@ -337,7 +346,7 @@ public class SFXManager : MonoBehaviour
 	/// Clips are indexed by the integer value of their SFXKey, so any key without a line here has a
 	/// null slot.
 	/// </summary>
-	void initSounds()
+	public void initSounds()
 	{
 		pSFXs_ = new AudioClip[(int)SFXKey.eSFXMAX];
 		pSFXs_[(int)SFXKey.eBonus] = Resources.Load<AudioClip>("Sound/efx_bonus");
@@ -383,7 +392,7 @@ public class SFXManager : MonoBehaviour
 		pPlayedSFX_.Clear();
 		
 		if(pSFXs_ != null) {
-			pSFXs_[0] = null;
+			pSFXs_ = null;
 		}
 	}
 
@@ -395,11 +404,11 @@ public class SFXManager : MonoBehaviour
 		
 		foreach(var pSFX in pDelayedSFXs_)
 		{
-			// When a delayed entry is done, it is replayed as a plain one-shot play at the
-			// manager's position.
+			// When a delayed entry is done, it is played at the manager's position, looping or
+			// reducing the music as it was asked.
 			if(pSFX.update())
 			{
-				play(pSFX.iKey_);
+				play(pSFX.iKey_, transform.position, pSFX.bLoop_, pSFX.bWillReduceBGM_);
 				pCleanupList.Add(pSFX);
 			}
 		}
@@ -473,6 +482,12 @@ public class SFXManager : MonoBehaviour
 			if(bLoop && isPlaying(iKey))
 			{
 				return;
+			}
+			
+			// ClearManager drops the clip table; it is rebuilt at the next play.
+			if(pSFXs_ == null)
+			{
+				initSounds();
 			}
 			
 			// For one-shots fTime_ ends up at or below 0, so update() waits for the AudioSource to

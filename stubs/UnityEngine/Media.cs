@@ -90,9 +90,14 @@ namespace UnityEngine
 
 		public void Play() { playing_ = true; startedAt_ = Engine.realTime_; }
 		public void Stop() { playing_ = false; }
+		// A clip played once stops at its end; turning loop on afterwards does not start it again.
 		public bool isPlaying
 		{
-			get { return playing_ && clip != null && (loop || Engine.realTime_ - startedAt_ < clip.length); }
+			get
+			{
+				if (playing_ && clip != null && !loop && Engine.realTime_ - startedAt_ >= clip.length) playing_ = false;
+				return playing_ && clip != null;
+			}
 		}
 	}
 

@@ -105,6 +105,14 @@ public class SettingsRuleTests
 		Assert.Equal(BGMKey.ePlay1, Play.Field<BGMKey>(BGMManager.shared, "iCurrBGM_"));
 		Assert.Equal(0.8f, Music.volume);
 		Assert.True(BGMManager.shared.didLoadBGM());
+
+		// A clear lets a pending fade-out end, and the next request plays again.
+		BGMManager.shared.stopBGM();
+		BGMManager.ClearManager();
+		Play.Wait(0.5f);
+		Assert.True(BGMManager.shared.didLoadBGM());
+		BGMManager.shared.playBGM(BGMKey.eMain);
+		Assert.True(Music.isPlaying);
 	}
 
 	[Fact]
@@ -128,5 +136,50 @@ public class SettingsRuleTests
 		Play.Wait(0.1f);
 		Assert.False(SFXManager.shared.isPlaying(SFXKey.eRun));
 		Assert.Equal(0, SFXManager.shared.transform.childCount);
+	}
+
+	static AudioSource Effect(string sClip)
+	{
+		foreach (Transform t in SFXManager.shared.transform)
+			if (t.GetComponent<AudioSource>().clip.name == sClip) return t.GetComponent<AudioSource>();
+		return null;
+	}
+
+	[Fact]
+	public void DelayedHeadAndTailAndRandomEffectsPlayAsAskedAndAClearReloads()
+	{
+		Start("en-US");
+		// A delay is waited for, then the effect plays once or loops.
+		SFXManager.shared.playWithDelay(SFXKey.eClick, 0.3f, false);
+		SFXManager.shared.playWithDelay(SFXKey.eRun, 0.3f, true);
+		Play.Wait(0.2f);
+		Assert.False(SFXManager.shared.isPlaying(SFXKey.eClick));
+		Play.Wait(0.2f);
+		Assert.True(SFXManager.shared.isPlaying(SFXKey.eClick));
+		Play.Wait(3);
+		Assert.True(Effect("efx_run").isPlaying);
+		SFXManager.shared.stop(SFXKey.eRun);
+
+		// The head plays once, then the tail loops until stopped by its own key.
+		SFXManager.shared.play(SFXKey.eJump, SFXKey.eRaven);
+		Play.Wait(1.5f);
+		Assert.True(Effect("efx_raven").isPlaying);
+		SFXManager.shared.stop(SFXKey.eRaven);
+		Play.Wait(0.1f);
+		Assert.Null(Effect("efx_raven"));
+
+		// A random loop picks and plays a clip again after each one.
+		SFXManager.shared.play(new[] { SFXKey.eItemRed0, SFXKey.eItemRed1 }, true);
+		Play.Wait(2.5f);
+		Assert.True(SFXManager.shared.transform.Cast<Transform>().Single().GetComponent<AudioSource>().isPlaying);
+
+		// A clear releases every clip; the next play, of any kind, loads them again.
+		SFXManager.ClearManager();
+		Assert.Null(SFXManager.shared.pSFXs_);
+		SFXManager.shared.play(SFXKey.eRun, true);
+		Assert.True(SFXManager.shared.isPlaying(SFXKey.eRun));
+		SFXManager.ClearManager();
+		SFXManager.shared.play(new[] { SFXKey.eBonus });
+		Assert.True(SFXManager.shared.isPlaying(SFXKey.eBonus));
 	}
 }
