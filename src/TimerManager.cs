@@ -58,8 +58,10 @@ public class TimerManager : MonoBehaviour
     void updateTimer()
     {
         // 삭제 리스트 채우기
-        foreach (TimeSchedule pSchedule in pSchedules_)
+        // Walked by index, so a callback that calls Release ends the walk instead of breaking it.
+        for (int i = 0; i < pSchedules_.Count; i++)
         {
+            TimeSchedule pSchedule = pSchedules_[i];
             if (pSchedule.update())
                 pRemove_.Add(pSchedule);
         }
