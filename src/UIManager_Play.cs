@@ -211,8 +211,10 @@ public class UIManager_Play : MonoBehaviour
     {
         if (pUserData_.iItemCount_[_iIndex] > 0)
         {
-            // Non-Life items are spent only while alive and a Life item only while dead; otherwise
-            // the count is untouched but the effect below still fires.
+            // Non-Life items are spent and take effect only while alive, and a Life item only
+            // while dead.
+            if (_eKind != eItemSlot.Life && bDieState_)
+                return;
             if (_eKind != eItemSlot.Life && !bDieState_)
             {
                 pUserData_.iItemCount_[_iIndex] -= 1;
@@ -236,7 +238,10 @@ public class UIManager_Play : MonoBehaviour
             {
                 case eItemSlot.Life:
                     if (bCanUseLifeItem_)
+                    {
+                        bCanUseLifeItem_ = false;
                         MainPlayManager.shared.LifeItem();
+                    }
                     break;
                 case eItemSlot.SpeedBooster:
                     // GetItemEtc is treated as a percentage, e.g. 30 becomes a factor of 0.3.

@@ -270,13 +270,15 @@ public class StageTests
 		UIManager_Play.shared.EndRunTime(eItemSlot.SlowSpeed);
 		Assert.Equal(1f, Play.Field<float>(MainPlayManager.shared, "fItemSpeed_"), 3);
 
-		// Dead: only the life item is spent, and it calls Orias.
+		// Dead: only the life item is spent, and it calls Orias once.
 		pPlayer_.SetState(eCharacterState.Die);
 		UIManager_Play.shared.UseItem(eItemSlot.Life, 0);
 		Assert.Equal(1, pUser.iItemCount_[0]);
 		Assert.Equal(eCharacterState.NewLife, pPlayer_.e_State_);
 		Engine.Step(Play.FRAME);
-		Assert.NotNull(GameObject.Find("Orias(Clone)"));
+		UIManager_Play.shared.UseItem(eItemSlot.Life, 0);
+		Engine.Step(Play.FRAME);
+		Assert.Single(Object.FindObjectsOfType<Orias>());
 	}
 
 	[Fact]
