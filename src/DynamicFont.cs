@@ -35,9 +35,14 @@ public class DynamicFont : MonoBehaviour
 	public void UpdateFont( int i_Value )
 	{
 		// Inserting at the front leaves digits most significant first. Example: 305 gives [3, 0,
-		// 5].
-		for (  ; i_Value != 0 ; i_Value /= 10 )
+		// 5], and 0 gives [0].
+		do
 			p_SingleDigitList_.Insert( 0, i_Value % 10);
+		while ( ( i_Value /= 10 ) != 0 );
+		
+		// Only the images the number (and the m sign) takes are shown, so no older digit stays.
+		for ( int i = 0 ; i < p_ImageList_.Count ; i++ )
+			p_ImageList_[ i ].enabled = i < p_SingleDigitList_.Count + ( b_Meter_ ? 1 : 0 );
 		
 		if ( b_LeftPivot_ )
 		{

@@ -24,10 +24,9 @@ public class FPS : MonoBehaviour
 		fTimer_ += Time.deltaTime;
 		if( fTimer_ > 1.0f )
 		{
-			// FPS counts rendered frames, not Update calls; subtracting one second instead of
-			// resetting keeps the leftover time.
+			// FPS counts rendered frames, not Update calls, over the time since the last reading.
 			fFPS_ = MainPlayCamera.shared.iRenderCount_ / fTimer_;
-			fTimer_--;
+			fTimer_ = 0;
 			MainPlayCamera.shared.iRenderCount_ = 0;
 		}
 		pFPSText_.text = fFPS_.ToString("##.00") + " FPS (" + sQL_ + ")";
