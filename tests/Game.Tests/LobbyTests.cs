@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8..15: the lobby as a player clicks it, from a first start.
+// The lobby as a player clicks it, from a first start.
 public class LobbyTests
 {
 	internal static UserData User { get { return GameMaster.shared.UserData; } }
@@ -24,7 +24,7 @@ public class LobbyTests
 	internal static ItemSlot_Lobby Slot(int i) { return Play.Find("ItemSlot" + i).GetComponent<ItemSlot_Lobby>(); }
 
 	[Fact]
-	public void Job08_OverviewShowsWalletChoicesAndSlots_ExitGoesToTitle()
+	public void OverviewShowsWalletChoicesAndSlots_ExitGoesToTitle()
 	{
 		Enter(1234, 56);
 		Assert.Equal(": 1,234", Play.Text("pBlueSoulNumText_"));
@@ -40,7 +40,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job09_LockedCostumeBoughtWithGoldenSoulsIsUnlockedAndChosen()
+	public void LockedCostumeBoughtWithGoldenSoulsIsUnlockedAndChosen()
 	{
 		Enter(0, 500);
 		M("OpenView", 1);
@@ -60,7 +60,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job10_WorldMapChoosesAStageAndUnlocksStage3WithBlueSouls()
+	public void WorldMapChoosesAStageAndUnlocksStage3WithBlueSouls()
 	{
 		Enter(300);
 		M("OpenView", 5);
@@ -78,7 +78,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job11_SoulCostumeChosenAndUnlockedWithBlueSouls()
+	public void SoulCostumeChosenAndUnlockedWithBlueSouls()
 	{
 		Enter(200);
 		M("OpenView", 6);
@@ -96,7 +96,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job12_ItemsBoughtPutInASlotSwappedAndEmptied_Saved()
+	public void ItemsBoughtPutInASlotSwappedAndEmptied_Saved()
 	{
 		Enter(300);
 		M("OpenItemTypeView", 0);
@@ -123,7 +123,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job13_LockedSlotBoughtWithGoldenSoulsBecomesEmpty()
+	public void LockedSlotBoughtWithGoldenSoulsBecomesEmpty()
 	{
 		Enter(0, 100);
 		M("OpenItemTypeView", 1);
@@ -136,7 +136,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job14_SoulPackAnsweredUnpaidCreditsNothing()
+	public void SoulPackAnsweredUnpaidCreditsNothing()
 	{
 		GoogleIAB.paidForTest = false;
 		Enter(7, 8);
@@ -151,7 +151,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job15_PlaySavesTheChoicesAndOpensTheStage()
+	public void PlaySavesTheChoicesAndOpensTheStage()
 	{
 		Enter();
 		M("OpenView", 5);

@@ -3,7 +3,7 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 
-// The stage's jobs (16 to 23), played from the lobby's play as a player would.
+// The stage, played from the lobby's play as a player would.
 public class StageTests
 {
 

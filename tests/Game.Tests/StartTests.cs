@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 7: start-up, the logos, the title, the settings tabs, sound, language and support pages.
+// Start-up, the logos, the title, the settings tabs, sound, language and support pages.
 public class StartTests
 {
 	static GameData GD { get { return GameMaster.shared.GameData; } }
