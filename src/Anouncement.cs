@@ -16,7 +16,7 @@ public class Anouncement : MonoBehaviour
 	/// <summary>
 	/// Indexed by bonus grade, so SetBonus accepts only 0 to 3.
 	/// </summary>
-	string[] sTriger_ = new string[]{ "t_Good", "t_Great", "t_Excellent", "t_Awesome" };
+	string[] sTrigger_ = new string[]{ "t_Good", "t_Great", "t_Excellent", "t_Awesome" };
 	
 	void Awake()
 	{
@@ -69,7 +69,7 @@ public class Anouncement : MonoBehaviour
 	
 	public void SetBonus( int iGrade )
 	{
-		p_Anim_.SetTrigger( sTriger_[ iGrade ] );
+		p_Anim_.SetTrigger( sTrigger_[ iGrade ] );
 		
 		SFXManager.shared.play( SFXKey.eBonus );
 	}

@@ -164,7 +164,7 @@ public class BGMManager : MonoBehaviour
             // Eases toward 20% of the set volume while effects ask for it, and back to full
             // otherwise. At volume 1.0 the target is 0.2, and each frame closes deltaTime*5 of the
             // gap.
-            if (SFXManager.shared.willRecudeBGM())
+            if (SFXManager.shared.willReduceBGM())
             {
                 pBGM_.volume += ((fBGMVolume_ * 0.2f) - pBGM_.volume) * Time.deltaTime * 5.0f;
             }

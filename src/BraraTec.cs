@@ -9,7 +9,7 @@ public class BraraTec : MonoBehaviour, IPointerDownHandler
 	Animator pAni_;
 	public float fTime_;
 	bool bSkip_;
-	bool bLoadLobby_;
+	bool bLoadTitle_;
 
 	float fTimer_ = -1.0f;
 
@@ -30,25 +30,25 @@ public class BraraTec : MonoBehaviour, IPointerDownHandler
 	// Update is called once per frame
 	void Update () 
 	{
-		// A negative timer means idle; startTimer sets it to 0, and after 3 seconds the lobby
+		// A negative timer means idle; startTimer sets it to 0, and after 3 seconds the title
 		// loads and the timer goes back to -1.
 		if( fTimer_ >= 0 )
 		{
 			fTimer_ += Time.deltaTime;
 			if(fTimer_ > 3.0f )
 			{
-				loadLobby();
+				loadTitle();
 				fTimer_ = -1.0f;
 			}
 		}
 	}
 
-	void loadLobby()
+	void loadTitle()
 	{
 		// Guards against loading twice when a tap skip and the timer both fire.
-		if( !bLoadLobby_ )
+		if( !bLoadTitle_ )
 		{
-			bLoadLobby_ = true;
+			bLoadTitle_ = true;
 			Application.LoadLevelAsync("Title");
 		}
 	}
@@ -78,13 +78,13 @@ public class BraraTec : MonoBehaviour, IPointerDownHandler
 		{
 			bSkip_ = true;
 			pAni_.Play("UFO", 0, 0.99f);
-			loadLobby();
+			loadTitle();
 		}
 	}
 
 	public void startTimer()
 	{
-		// Once skipped, the lobby is already loading, so no timer is started.
+		// Once skipped, the title is already loading, so no timer is started.
 		if( !bSkip_ )
 		{
 			fTimer_ = 0;

@@ -85,16 +85,16 @@ public class GameData
 	/// The main ID packs character and costume as character * 100 + costume, e.g. 305 is character
 	/// 3, costume 5; costume ids must stay below 100 or they spill into the character part.
 	/// </summary>
-	public int iCharacter{ get{ return (int)iCharacterMainID_ / 100; } }
-	public int iCostume{ get{ return (int)iCharacterMainID_ % 100; } }
-	public void SetCharacterMainID(int _iCharacter, int _iCostume){ iCharacterMainID_ = (int)(_iCharacter * 100 + _iCostume); }
+	public int iCharacter{ get{ return iCharacterMainID_ / 100; } }
+	public int iCostume{ get{ return iCharacterMainID_ % 100; } }
+	public void SetCharacterMainID(int _iCharacter, int _iCostume){ iCharacterMainID_ = _iCharacter * 100 + _iCostume; }
 	
 	public int iSubAchieveLength{ get{ return pSubAchievement_.Count; } }
 	/// <summary>
 	/// Throws KeyNotFoundException if the saved ID has no matching costume entry in config.
 	/// </summary>
 	public Character GetCharacter(){ return pCharacterDic_[iCharacterMainID_]; }
-	public int GetCharYellowSpend(int _iChar, int _iCstum){ int iTemp = _iChar * 100 + _iCstum; return pCharacterDic_[iTemp].iYellowSpend_; }
+	public int GetCharYellowSpend(int _iChar, int _iCostume){ return pCharacterDic_[_iChar * 100 + _iCostume].iYellowSpend_; }
 	
 	public int GetItemEtc(eItemSlot eKind){ return pItemDic_[eKind].iEtc_; }
 	public string GetItemName(eItemSlot _eKind){ return GetLanguageContent(pItemDic_[_eKind].sNameKey_); }
@@ -130,8 +130,8 @@ public class GameData
 		
 		foreach(XmlNode pNode in pXmlList)
 		{
-			Pattern pNewBlock = new Pattern(pNode, pBlockDic_);
-			pPatternDic_.Add(pNewBlock.i_ID_, pNewBlock);
+			Pattern pNewPattern = new Pattern(pNode, pBlockDic_);
+			pPatternDic_.Add(pNewPattern.i_ID_, pNewPattern);
 		}
 	}
 	
@@ -252,33 +252,33 @@ public class GameData
 		XmlManager pXmlManager = GameMaster.shared.XmlManager;
 		XmlNode pXmlData = pXmlManager.LoadData("Data/achievements");
 		XmlNodeList pXmlList = pXmlData.SelectNodes("Achievement");
-		XmlNodeList pXmlList2;
+		XmlNodeList pSubList;
 
 		foreach(XmlNode pNode in pXmlList)
 		{
-			pXmlList2 = pNode.SelectNodes("SubAchievement");
-			string sTemp;
-			eCondition evalue_condition;
+			pSubList = pNode.SelectNodes("SubAchievement");
+			string sCondition;
+			eCondition eValueCondition;
 			
-			foreach(XmlNode pNode2 in pXmlList2)
+			foreach(XmlNode pSubNode in pSubList)
 			{
-				sTemp = XmlFunction.sGetAttribute(pNode2, "value_condition", null);
+				sCondition = XmlFunction.sGetAttribute(pSubNode, "value_condition", null);
 				// An unknown or missing condition defaults to gte.
-				switch(sTemp)
+				switch(sCondition)
 				{
-					case "lt": evalue_condition = eCondition.lt; break;
-					case "gt": evalue_condition = eCondition.gt; break;
-					case "lte": evalue_condition = eCondition.lte; break;
-					case "gte": evalue_condition = eCondition.gte; break;
-					case "eq": evalue_condition = eCondition.eq; break;
-					case "neq": evalue_condition = eCondition.neq; break;
-					default: evalue_condition = eCondition.gte; break;
+					case "lt": eValueCondition = eCondition.lt; break;
+					case "gt": eValueCondition = eCondition.gt; break;
+					case "lte": eValueCondition = eCondition.lte; break;
+					case "gte": eValueCondition = eCondition.gte; break;
+					case "eq": eValueCondition = eCondition.eq; break;
+					case "neq": eValueCondition = eCondition.neq; break;
+					default: eValueCondition = eCondition.gte; break;
 				}
 				
 				SubAchievement pSubAchieve = 
-				new SubAchievement(XmlFunction.iGetAttribute(pNode2, "step", 0), XmlFunction.iGetAttribute(pNode2, "value", 0),
-					evalue_condition, XmlFunction.iGetAttribute(pNode2, "point", 0),
-					XmlFunction.sGetAttribute(pNode2, "title_key", null), XmlFunction.sGetAttribute(pNode2, "description_key", null));
+				new SubAchievement(XmlFunction.iGetAttribute(pSubNode, "step", 0), XmlFunction.iGetAttribute(pSubNode, "value", 0),
+					eValueCondition, XmlFunction.iGetAttribute(pSubNode, "point", 0),
+					XmlFunction.sGetAttribute(pSubNode, "title_key", null), XmlFunction.sGetAttribute(pSubNode, "description_key", null));
 				pSubAchievement_.Add(pSubAchieve);
 			}
 		}
@@ -354,12 +354,12 @@ public class GameData
 		XmlNode pXmlData = pXmlManager.LoadData("Data/tips");
 		XmlNodeList pXmlList = pXmlData.SelectNodes("Tip");
 		
-		int iTemp = 0;
+		int iFrequencySum = 0;
 		foreach(XmlNode pNode in pXmlList)
 		{
 			// Frequencies are stored as running totals, e.g. weights 5, 3, 2 become 5, 8, 10.
-			iTemp += XmlFunction.iGetAttribute(pNode, "frequency", 0);
-			iTipFrequencyStack_.Add(iTemp);
+			iFrequencySum += XmlFunction.iGetAttribute(pNode, "frequency", 0);
+			iTipFrequencyStack_.Add(iFrequencySum);
 			sTipMessageKey_.Add(XmlFunction.sGetAttribute(pNode, "description_key", null));
 		}
 	}
@@ -368,12 +368,12 @@ public class GameData
 	{
 		// With totals 5, 8, 10, a roll over [0, 10) picks tip 0 for 0..4, tip 1 for 5..7 and tip 2
 		// for 8..9, each by its frequency. Needs at least one tip, or the last-element index is -1.
-		int iTemp = UnityEngine.Random.Range(0, iTipFrequencyStack_[iTipFrequencyStack_.Count - 1]);
+		int iRandom = UnityEngine.Random.Range(0, iTipFrequencyStack_[iTipFrequencyStack_.Count - 1]);
 		
 		int i = 0;
 		for(; i < iTipFrequencyStack_.Count; i++)
 		{
-			if(iTemp < iTipFrequencyStack_[i])
+			if(iRandom < iTipFrequencyStack_[i])
 				break;
 		}
 		
@@ -507,14 +507,14 @@ public class GameData
 				case "item_other_heavy_weight": pKind = eItemSlot.OtherHeavyWeight; break;
 			}
 
-			bool isSoul = true;
+			bool bBlueSpend = true;
 			// A nonzero blue price marks a soul-priced item; only at 0 is the yellow price read
 			// instead.
-			int itemCost = XmlFunction.iGetData(pNode.SelectSingleNode("blue"), 0);
-			if(itemCost == 0)
+			int iSpend = XmlFunction.iGetData(pNode.SelectSingleNode("blue"), 0);
+			if(iSpend == 0)
 			{
-				isSoul = false;
-				itemCost = XmlFunction.iGetData(pNode.SelectSingleNode("yellow"), 0);
+				bBlueSpend = false;
+				iSpend = XmlFunction.iGetData(pNode.SelectSingleNode("yellow"), 0);
 			}
 
 			Item pItem = 
@@ -523,8 +523,8 @@ public class GameData
 				XmlFunction.iGetData(pNode.SelectSingleNode("equiplimit"), 0),
 				XmlFunction.iGetData(pNode.SelectSingleNode("runtime"), 0),
 				XmlFunction.iGetData(pNode.SelectSingleNode("cooltime"), 0),
-				isSoul,
-				itemCost,
+				bBlueSpend,
+				iSpend,
 				XmlFunction.sGetData(pNode.SelectSingleNode("desc"), null),
 			    XmlFunction.iGetData(pNode.SelectSingleNode("etc"), 0)
 			);

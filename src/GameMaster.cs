@@ -4,13 +4,13 @@ public class GameMaster : MonoBehaviour
 {
 	public static GameMaster shared;
 	
-	private XmlManager gXmlManger_;
+	private XmlManager gXmlManager_;
 	
 	private UserData gUserData_;
 	
 	private GameData gGameData_;
 	
-	public XmlManager XmlManager { get { return gXmlManger_; } }
+	public XmlManager XmlManager { get { return gXmlManager_; } }
 	
 	public UserData UserData { get { return gUserData_; } }
 	
@@ -28,7 +28,7 @@ public class GameMaster : MonoBehaviour
 			BasicSetting.Init();
 			// The XmlManager must exist before GameData, whose constructor loads XML through
 			// GameMaster.shared.
-			gXmlManger_ = new XmlManager();
+			gXmlManager_ = new XmlManager();
 			gGameData_ = new GameData();
 			gUserData_ = new UserData();
 		}

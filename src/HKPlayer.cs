@@ -106,8 +106,8 @@ public class HKPlayer : MonoBehaviour
 	{
 		// Aims the hand along the arm-to-hand direction. The existing x and y quaternion
 		// components are kept, so only the in-plane turn changes.
-		Vector3 v = pHand_.position - pArm_.position;
-		Quaternion q_New = Quaternion.FromToRotation( Vector3.up, v );
+		Vector3 vDir = pHand_.position - pArm_.position;
+		Quaternion q_New = Quaternion.FromToRotation( Vector3.up, vDir );
 		q_New.x = pHand_.rotation.x;
 		q_New.y = pHand_.rotation.y;
 		pHand_.rotation = q_New;

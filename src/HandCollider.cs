@@ -5,11 +5,11 @@ class HandCollider : MonoBehaviour
 {
 	[SerializeField]
 	Player			pPlayer_;
-	Transform 		pTransfrom_;
+	Transform 		pTransform_;
 	
 	private void Awake()
 	{
-		pTransfrom_ = transform;
+		pTransform_ = transform;
 	}
 	
 	private void OnTriggerEnter2D(Collider2D _cOther)
@@ -21,10 +21,10 @@ class HandCollider : MonoBehaviour
 			pPlayer_.StopThrow();
 			// The hand is parented to the hook so it moves with it, and is snapped to the
 			// collider's vertical center.
-			pTransfrom_.parent = _cOther.transform;
-			Vector2 vTransformPosition = pTransfrom_.position;
+			pTransform_.parent = _cOther.transform;
+			Vector2 vTransformPosition = pTransform_.position;
 			vTransformPosition.y = _cOther.collider2D.bounds.center.y;
-			pTransfrom_.position = vTransformPosition;
+			pTransform_.position = vTransformPosition;
 			pPlayer_.ChangeState( ePlayerState.Hook );
 		}
 	}

@@ -45,9 +45,9 @@ public class Hooker : MonoBehaviour {
 	public void Ref(Character _p_Character) {
 		// Scales the per-frame step by hand speed. With fHandSpeed_ 2 the step becomes 3 on each
 		// axis; calling this twice multiplies again, so 9.
-		float z = _p_Character.fHandSpeed_ * 1.5f;
-		v_Direction_.x *= z;
-		v_Direction_.y *= z;
+		float fScale = _p_Character.fHandSpeed_ * 1.5f;
+		v_Direction_.x *= fScale;
+		v_Direction_.y *= fScale;
 	}
 
 	void Set() {
@@ -75,10 +75,10 @@ public class Hooker : MonoBehaviour {
 		// Parenting to the object makes the hook move with it while attached.
 		transform.parent = _p_HookingObject;
 
-		Vector2 v = transform.position;
+		Vector2 vPosition = transform.position;
 		// Snaps the hook to the object's vertical centre, keeping its x.
-		v.y = _p_HookingObject.collider2D.bounds.center.y;
-		transform.position = v;
+		vPosition.y = _p_HookingObject.collider2D.bounds.center.y;
+		transform.position = vPosition;
 
 		p_HKPlayer_.SetState(eCharacterState.Hooking);
 

@@ -18,7 +18,7 @@ public class MainPlayManager : MonoBehaviour
 
 	private int iWarning_;
 
-	private bool bFase_;
+	private bool bFast_;
 	private bool bSlow_;
 
 	private float fSpeedRate_ = 1.0f;
@@ -113,7 +113,7 @@ public class MainPlayManager : MonoBehaviour
 	/// </summary>
 	public void FastSpeed( float _fRate )
 	{
-		bFase_ = true;
+		bFast_ = true;
 		fItemSpeed_ += _fRate;
 	}
 	
@@ -129,7 +129,7 @@ public class MainPlayManager : MonoBehaviour
 		// slow state.
 		if( _fRate > 1 )
 		{
-			bFase_ = false;
+			bFast_ = false;
 		}
 		else
 		{

@@ -439,7 +439,7 @@ public class SFXManager : MonoBehaviour
 	/// <summary>
 	/// Only entries in pPlayedSFX_ are checked; delayed sounds do not count until they are played.
 	/// </summary>
-	public bool willRecudeBGM()
+	public bool willReduceBGM()
 	{
 		foreach(var pSFX in pPlayedSFX_)
 		{

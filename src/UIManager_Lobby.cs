@@ -483,15 +483,15 @@ public class UIManager_Lobby : MonoBehaviour
 
 				pSelectImageRect_.SetParent( pSlotImage_[pGameData_.iSoul_].transform, false );
 				iSlotKind_ = pGameData_.iSoul_;
-				string charName = System.Enum.GetName( typeof( eSoulCostume ), pGameData_.iSoul_ );
+				string soulName = System.Enum.GetName( typeof( eSoulCostume ), pGameData_.iSoul_ );
 				
 				sb.Remove( 0, sb.Length );
 				sb.Append( "Soul_Name_" );
-				sb.Append( charName );
+				sb.Append( soulName );
 				pViewText_[0].text = pGameData_.GetLanguageContent( sb.ToString() );
 				sb.Remove( 0, sb.Length );
 				sb.Append( "Soul_Desc_" );
-				sb.Append( charName );
+				sb.Append( soulName );
 				pViewText_[1].text = pGameData_.GetLanguageContent( sb.ToString() );
 				if( pGameData_.iSoul_ < 3 || pUserData_.bSoulCostumeUnlocked_[pGameData_.iSoul_ - 3] == true )
 				{
@@ -517,10 +517,10 @@ public class UIManager_Lobby : MonoBehaviour
 				pItemSelectAnim_.transform.SetParent( pItemSelectImagePos_[0], false );
 				iSlotKind_ = 0;
 
-				eItemSlot eView;
+				eItemSlot eItem;
 				if( iOpenItemViewBySlot_ == -1 ) // UI was opened by "Buy Soul Item" from Shop Button
 				{
-					eView = eItemSlot.Life;
+					eItem = eItemSlot.Life;
 					for( int i = 0 ; i < 4 ; i++ )
 					{
 						if( pUserData_.iSlotInfo_[i] != 16 )
@@ -531,7 +531,7 @@ public class UIManager_Lobby : MonoBehaviour
 				}
 				else // Open UI by selecting one Item slot
 				{
-					eView = eItemSlot.Life;
+					eItem = eItemSlot.Life;
 					for( int i = 0 ; i < 4 ; i++ )
 					{
 						if( pUserData_.iSlotInfo_[i] != 16 )
@@ -546,11 +546,11 @@ public class UIManager_Lobby : MonoBehaviour
 					pItemSelectAnim_.SetInteger( "iState", 1 );
 				}
 
-				pItemViewText_[0].text = pGameData_.GetItemName( eView );
-				pItemViewText_[1].text = pGameData_.GetItemDesc( eView );
-				pItemViewText_[2].text = string.Format( "{0}{1:N0}", "x ", pGameData_.pItemDic_[eView].iSpend_ );
-				bBlueSpend_ = pGameData_.pItemDic_[eView].bBlueSpend_;
-				iSpendAmount_ = pGameData_.pItemDic_[eView].iSpend_;
+				pItemViewText_[0].text = pGameData_.GetItemName( eItem );
+				pItemViewText_[1].text = pGameData_.GetItemDesc( eItem );
+				pItemViewText_[2].text = string.Format( "{0}{1:N0}", "x ", pGameData_.pItemDic_[eItem].iSpend_ );
+				bBlueSpend_ = pGameData_.pItemDic_[eItem].bBlueSpend_;
+				iSpendAmount_ = pGameData_.pItemDic_[eItem].iSpend_;
 
 				if( bBlueSpend_ )
 				{
@@ -774,15 +774,15 @@ public class UIManager_Lobby : MonoBehaviour
 			case 6:
 			{
 				pSelectImageRect_.SetParent( pSlotImage_[_iSlotIndex].transform, false );
-				string charName = System.Enum.GetName( typeof( eSoulCostume ), _iSlotIndex );
+				string soulName = System.Enum.GetName( typeof( eSoulCostume ), _iSlotIndex );
 
 				sb.Remove( 0, sb.Length );
 				sb.Append( "Soul_Name_" );
-				sb.Append( charName );
+				sb.Append( soulName );
 				pViewText_[0].text = pGameData_.GetLanguageContent( sb.ToString() );
 				sb.Remove( 0, sb.Length );
 				sb.Append( "Soul_Desc_" );
-				sb.Append( charName );
+				sb.Append( soulName );
 				pViewText_[1].text = pGameData_.GetLanguageContent( sb.ToString() );
 				if( _iSlotIndex < 3 || pUserData_.bSoulCostumeUnlocked_[_iSlotIndex - 3] == true )
 				{
@@ -847,14 +847,14 @@ public class UIManager_Lobby : MonoBehaviour
 					}
 
 					pItemSelectAnim_.transform.SetParent( pItemSelectImagePos_[_iSlotIndex], false );
-					eItemSlot eView = (eItemSlot)_iSlotIndex;
-					pItemViewText_[0].text = pGameData_.GetItemName( eView );
-					pItemViewText_[1].text = pGameData_.GetItemDesc( eView );
-					pItemViewText_[2].text = string.Format( "{0}{1:N0}", "x ", pGameData_.pItemDic_[eView].iSpend_ );
-					bBlueSpend_ = pGameData_.pItemDic_[eView].bBlueSpend_;
-					iSpendAmount_ = pGameData_.pItemDic_[eView].iSpend_;
+					eItemSlot eItem = (eItemSlot)_iSlotIndex;
+					pItemViewText_[0].text = pGameData_.GetItemName( eItem );
+					pItemViewText_[1].text = pGameData_.GetItemDesc( eItem );
+					pItemViewText_[2].text = string.Format( "{0}{1:N0}", "x ", pGameData_.pItemDic_[eItem].iSpend_ );
+					bBlueSpend_ = pGameData_.pItemDic_[eItem].bBlueSpend_;
+					iSpendAmount_ = pGameData_.pItemDic_[eItem].iSpend_;
 
-					if( pGameData_.pItemDic_[eView].bBlueSpend_ )
+					if( pGameData_.pItemDic_[eItem].bBlueSpend_ )
 					{
 						pItemViewText_[2].color = pBlue;
 						pSoulAnimator_[3].SetInteger( "i_Kind", pGameData_.iSoul_ );

@@ -58,8 +58,8 @@ public class UIManager_Play : MonoBehaviour
     {
         // Looks the slider up by name under the canvas root rather than using pProgress_, so the
         // child name must stay "Slider - progress".
-        GameObject test = pCanvasRoot_.Find("Slider - progress").gameObject;
-        test.GetComponent<Slider>().maxValue = _iMaxValue;
+        GameObject pProgressBar = pCanvasRoot_.Find("Slider - progress").gameObject;
+        pProgressBar.GetComponent<Slider>().maxValue = _iMaxValue;
     }
 
     public void MakeUI()
