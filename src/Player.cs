@@ -330,7 +330,7 @@ public class Player: MonoBehaviour {
 				// Fall enters the tumble arc it follows at its apex (t = T/2) so it starts with zero
 				// vertical speed; the previous height is seeded to avoid a jump on the first frame.
 				this.fJumpTime_ = this.fTumbleMaxTime_ * 0.5f;
-				this.fPrevJumpHeight_ = this.fTumbleConstAlpha_ * ((this.fJumpTime_ * this.fJumpTime_)) - this.fTumbleConstAlpha_ * this.fTumbleMaxTime_ * this.fJumpTime_;
+				this.fPrevJumpHeight_ = this.fTumbleConstAlpha_ * this.fJumpTime_ * this.fJumpTime_ - this.fTumbleConstAlpha_ * this.fTumbleMaxTime_ * this.fJumpTime_;
 				pAnim_.SetTrigger("t_FallDown");
 				break;
 			case ePlayerState.CrowFall:

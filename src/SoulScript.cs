@@ -70,14 +70,14 @@ public class SoulScript : MonoBehaviour {
 			}
 			// Maps progress to 0..4 across the five red sounds eItemRed0..eItemRed4. Example 3 of 6
 			// gives 2; a full set would give 5, so it is kept on eItemRed4.
-			int iRatio = Mathf.Min((int)((float)i_CountedYellowSoulNum_ / (float)i_MaxYellowSoulNum_ * 5f), 4);
-			SFXManager.shared.play((SFXKey)((int)SFXKey.eItemRed0 + iRatio));
+			int iRatio = Mathf.Min((int)((float)i_CountedYellowSoulNum_ / i_MaxYellowSoulNum_ * 5f), 4);
+			SFXManager.shared.play(SFXKey.eItemRed0 + iRatio);
 			UIManager_Play.shared.UpdateYellowSoul();
 		}
 		else {
 			// Range with ints excludes the maximum, so it picks one of three blue sounds.
 			int iRandom = UnityEngine.Random.Range(0,3);
-			SFXManager.shared.play((SFXKey)((int)SFXKey.eItemBlue0 + iRandom));
+			SFXManager.shared.play(SFXKey.eItemBlue0 + iRandom);
 			UIManager_Play.shared.UpdateBlueSoul();
 		}
 	}

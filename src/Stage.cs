@@ -383,7 +383,7 @@ public class Stage : MonoBehaviour
             }
 
             // 블락셋의 위치가 맨 아래로 가게 한다
-            vBlockSetTransVector_.x = pBlockSet_[LastIndex].transform.position.x + 96.0f; ;
+            vBlockSetTransVector_.x = pBlockSet_[LastIndex].transform.position.x + 96.0f;
             pBlockSet_[iFrontBlockSetIndex_].transform.position = vBlockSetTransVector_;
 
             // Must run after repositioning. MakeBlockSet fills the set at iFrontBlockSetIndex_ and
@@ -495,7 +495,7 @@ public class Stage : MonoBehaviour
         // Progress is shown as the level number plus the fraction of the level done. With level 2
         // at 30 of 60 tiles the value is 2.5. The first and last levels are not reported here.
         if (iCurrLevel_ > 0 && iCurrLevel_ < pLevelMaxBlockSetNum_.Count - 1)
-            UIManager_Play.shared.UpdateProgress((float)iCurrLevelTileNum_ / ((float)pLevelMaxBlockSetNum_[iCurrLevel_]) + iCurrLevel_);
+            UIManager_Play.shared.UpdateProgress((float)iCurrLevelTileNum_ / pLevelMaxBlockSetNum_[iCurrLevel_] + iCurrLevel_);
 
         // 현재 패턴내 타일 수가 현재 패턴의 최대 타일 수에 도달하면 패턴을 넘어감
         if (iCurrPatternTileNum_ == pPatternMaxBlockSetNum_[iCurrPattern_])
