@@ -123,7 +123,7 @@ public class BGMManager : MonoBehaviour
 
     void initSounds()
     {
-        pBGMs_ = new BGMClip[4];
+        pBGMs_ = new BGMClip[(int)BGMKey.eNone];
 
         pBGMs_[0] = new BGMClip("Sound/bgm_mainmenu");
         pBGMs_[1] = new BGMClip("Sound/bgm_gameplay");
@@ -250,7 +250,7 @@ public class BGMManager : MonoBehaviour
     {
         // Matches the enum names of values 0 to 3. The string "none" maps to eNone without
         // logging.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < (int)BGMKey.eNone; i++)
         {
             BGMKey iKey = (BGMKey)i;
             if (iKey.ToString() == sKey)

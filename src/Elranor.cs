@@ -20,7 +20,7 @@ public class Elranor : MonoBehaviour
 	void Start () 
 	{
 		pAni_ = GetComponent<Animator>();
-		pAni_.speed = 0.5f;
+		pAni_.speed = fSpeed_;
 	}
 
 	// Update is called once per frame

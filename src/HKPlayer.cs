@@ -129,12 +129,12 @@ public class HKPlayer : MonoBehaviour
 		{
 		case eHookerState.Throw:
 		case eHookerState.Attach:
-			// The arm sprite is stretched to the hand distance and turned to atan2 in degrees
-			// (57.29578 = 180/pi), so it spans from shoulder to hook.
+			// The arm sprite is stretched to the hand distance and turned to atan2 in degrees, so it
+			// spans from shoulder to hook.
 			v_Difference_ = pHand_.position - pArm_.position;
 			v_ScaleOfHookingLine_.x = v_Difference_.magnitude;
 			pArm_.localScale = v_ScaleOfHookingLine_;
-			v_RotationOfHookingLine_.z = Mathf.Atan2( v_Difference_.y, v_Difference_.x ) * 57.29578f;
+			v_RotationOfHookingLine_.z = Mathf.Atan2( v_Difference_.y, v_Difference_.x ) * Mathf.Rad2Deg;
 			pArm_.localEulerAngles = v_RotationOfHookingLine_;
 			break;
 		}

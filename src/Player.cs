@@ -220,16 +220,16 @@ public class Player: MonoBehaviour {
 		this.iLifeItemCount_ = 0;
 		this.iLightItemCount_ = 0;
 		this.iHeavyItemCount_ = 0;
-		// Slot type 0 counts as life items, 3 as light body and 4 as heavy body; other slot types
-		// are ignored here.
+		// Life, light weight and heavy weight slots are counted; other slot types are ignored
+		// here.
 		for(int i = 0; i < 4; i++) {
-			if(userdatas.iSlotInfo_[i] == 0) {
+			if(userdatas.iSlotInfo_[i] == (int)eItemSlot.Life) {
 				this.iLifeItemCount_ += userdatas.iItemCount_[i];
 			}
-			else if(userdatas.iSlotInfo_[i] == 3) {
+			else if(userdatas.iSlotInfo_[i] == (int)eItemSlot.LightWeight) {
 				this.iLightItemCount_ += userdatas.iItemCount_[i];
 			}
-			else if(userdatas.iSlotInfo_[i] == 4) {
+			else if(userdatas.iSlotInfo_[i] == (int)eItemSlot.HeavyWeight) {
 				this.iHeavyItemCount_ += userdatas.iItemCount_[i];
 			}
 		}

@@ -144,7 +144,7 @@ public class Stage : MonoBehaviour
 
         // The first 9 middle floors reuse the Block_Middle child already under each block set.
         // Only the tenth slot is a fresh instance.
-        for(int i = 0; i < 9; ++i)
+        for(int i = 0; i < BLOCK_COUNT; ++i)
         {
             pMiddleFloors_[i] = new Prefab();
             pMiddleFloors_[i].init(pBlockSet_[i].transform.FindChild("Block_Middle").gameObject);
@@ -685,7 +685,7 @@ public class Stage : MonoBehaviour
     void setSoulColliderEnabled()
     {
         // On stage clear, the soul colliders of every set are switched on.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < BLOCK_COUNT; i++)
         {
             pBlockSet_[i].setSoulActivate(true);
         }

@@ -251,7 +251,7 @@ public class UIManager_Lobby : MonoBehaviour
 	#region View
 	public void OpenItemTypeView( int _iSlotIndex )
 	{
-		if( pUserData_.iSlotInfo_[_iSlotIndex] == 16 )
+		if( pUserData_.iSlotInfo_[_iSlotIndex] == (int)eItemSlot.Lock )
 		{
 			HideItemSelect();
 			pView_[(int)eUI.ItemView].SetBool( "b_Open", false );
@@ -264,7 +264,7 @@ public class UIManager_Lobby : MonoBehaviour
 				iOpenItemViewBySlot_ = _iSlotIndex;
 				for( int i = 0 ; i < 4 ; i++ )
 				{
-					if( pUserData_.iSlotInfo_[i] != 16 )
+					if( pUserData_.iSlotInfo_[i] != (int)eItemSlot.Lock )
 					{
 						if( i == _iSlotIndex )
 							pItemSlot_[i].SetSelectToChoice();
@@ -291,7 +291,7 @@ public class UIManager_Lobby : MonoBehaviour
 		iOpenItemViewBySlot_ = -1;
 		for( int i = 0 ; i < 4 ; i++ )
 		{
-			if( pUserData_.iSlotInfo_[i] == 16 )
+			if( pUserData_.iSlotInfo_[i] == (int)eItemSlot.Lock )
 				continue;
 			
 			pItemSlot_[i].SetSelectHide();
@@ -304,7 +304,7 @@ public class UIManager_Lobby : MonoBehaviour
 		iOpenItemViewBySlot_ = -1;
 		for( int i = 0 ; i < 4 ; i++ )
 		{
-			if( pUserData_.iSlotInfo_[i] == 16 )
+			if( pUserData_.iSlotInfo_[i] == (int)eItemSlot.Lock )
 				continue;
 
 			pItemSlot_[i].SetSelectToOpen();
@@ -507,7 +507,7 @@ public class UIManager_Lobby : MonoBehaviour
 					pBuyButton_.enabled = true;
 				}
 			} break;
-			case 7: // Item Type
+			case (int)eView.ItemType:
 			{
 				bItemViewOpend_ = true;
 				for( int i = 0 ; i < 5 ; i++ )
@@ -523,7 +523,7 @@ public class UIManager_Lobby : MonoBehaviour
 					eItem = eItemSlot.Life;
 					for( int i = 0 ; i < 4 ; i++ )
 					{
-						if( pUserData_.iSlotInfo_[i] != 16 )
+						if( pUserData_.iSlotInfo_[i] != (int)eItemSlot.Lock )
 						{
 							pItemSlot_[i].SetSelectToOpen();
 						}
@@ -534,7 +534,7 @@ public class UIManager_Lobby : MonoBehaviour
 					eItem = eItemSlot.Life;
 					for( int i = 0 ; i < 4 ; i++ )
 					{
-						if( pUserData_.iSlotInfo_[i] != 16 )
+						if( pUserData_.iSlotInfo_[i] != (int)eItemSlot.Lock )
 						{
 							if( iOpenItemViewBySlot_ == i )
 								pItemSlot_[i].SetSelectToChoice();
@@ -563,7 +563,7 @@ public class UIManager_Lobby : MonoBehaviour
 					pSoulAnimator_[3].SetInteger( "i_Kind", pGameData_.iSoul_ + 10 );
 				}
 			} break;
-			case 8: // Empty Slot
+			case (int)eView.EmptySlot:
 			{
 				pScrollView_.SetActive( false );
 				pMapScrollView_.SetActive( false );
@@ -575,7 +575,7 @@ public class UIManager_Lobby : MonoBehaviour
 				int index = -1;
 				for( int i = 0 ; i < 4 ; i++ )
 				{
-					if( pUserData_.iSlotInfo_[i] == 16 ) // eItemSlot.EmptySlot
+					if( pUserData_.iSlotInfo_[i] == (int)eItemSlot.Lock )
 					{
 						index = i;
 						break;
@@ -797,18 +797,18 @@ public class UIManager_Lobby : MonoBehaviour
 					bBlueSpend_ = true;
 					iSpendAmount_ = pGameData_.iSoulBlueSpend_[_iSlotIndex - 3];
 					pViewText_[2].text = string.Format( "{0}{1:N0}", "x ", iSpendAmount_ );
-					pViewText_[2].color = new Color( 0.298039F, 0.901961F, 0.901961F );
+					pViewText_[2].color = pBlue;
 					pSoulAnimator_[2].SetInteger( "i_Kind", pGameData_.iSoul_ );
 					pBuyButton_.enabled = true;
 				}
 			} break;
-			case 7: // Item Type
+			case (int)eView.ItemType:
 			{
 				if( _iSlotIndex != -1 ) // open this UI from "Slot -> shop button" & Select ItemTypeView
 				{
 					if( iOpenItemViewBySlot_ != -1 && pUserData_.iPurchaseItemCount_[_iSlotIndex] > 0 ) // open this UI from each Slot View
 					{
-						if( pUserData_.iSlotInfo_[iOpenItemViewBySlot_] != 15 ) // if original slot item is not empty
+						if( pUserData_.iSlotInfo_[iOpenItemViewBySlot_] != (int)eItemSlot.Empty ) // if original slot item is not empty
 						{
 							int iOrigItemKind = pUserData_.iSlotInfo_[iOpenItemViewBySlot_]; // save original slot's item kind which changed next line
 							pUserData_.iPurchaseItemCount_[iOrigItemKind] += pUserData_.iItemCount_[iOpenItemViewBySlot_]; // save original slot's item count to purchased item
@@ -833,7 +833,7 @@ public class UIManager_Lobby : MonoBehaviour
 							if( i != iOpenItemViewBySlot_ && pUserData_.iSlotInfo_[i] == _iSlotIndex )
 							{
 								int iItemKind = pUserData_.iSlotInfo_[i];
-								pUserData_.iSlotInfo_[i] = 15;
+								pUserData_.iSlotInfo_[i] = (int)eItemSlot.Empty;
 								pUserData_.iPurchaseItemCount_[iItemKind] += pUserData_.iItemCount_[i];
 								pItemViewCount_[iItemKind].text = pUserData_.iPurchaseItemCount_[iItemKind].ToString();
 								SetOneSlot( i, eItemSlot.Empty );
@@ -869,12 +869,12 @@ public class UIManager_Lobby : MonoBehaviour
 				{
 					if( iOpenItemViewBySlot_ != -1 )
 					{
-						if( pUserData_.iSlotInfo_[iOpenItemViewBySlot_] != 15 ) // if original slot item is not empty
+						if( pUserData_.iSlotInfo_[iOpenItemViewBySlot_] != (int)eItemSlot.Empty ) // if original slot item is not empty
 						{
 							int iOrigItemKind = pUserData_.iSlotInfo_[iOpenItemViewBySlot_]; // save original slot's item kind which changed next line
 							pUserData_.iPurchaseItemCount_[iOrigItemKind] += pUserData_.iItemCount_[iOpenItemViewBySlot_]; // save original slot's item count to purchased item
 							pItemViewCount_[iOrigItemKind].text = pUserData_.iPurchaseItemCount_[iOrigItemKind].ToString();
-							pUserData_.iSlotInfo_[iOpenItemViewBySlot_] = 15;
+							pUserData_.iSlotInfo_[iOpenItemViewBySlot_] = (int)eItemSlot.Empty;
 							pUserData_.iItemCount_[iOpenItemViewBySlot_] = 0;
 							SetOneSlot( iOpenItemViewBySlot_, eItemSlot.Empty );
 							OpenItemSelect();
@@ -1065,20 +1065,20 @@ public class UIManager_Lobby : MonoBehaviour
 					pGameData_.iSoul_ = iSlotKind_;
 					SetSoulCostume();
 				} break;
-				case 8:
+				case (int)eView.EmptySlot:
 				{
 					// Slot Shop
-					pUserData_.iSlotInfo_[iSlotKind_] = 15; // 15 : EmptyItem
+					pUserData_.iSlotInfo_[iSlotKind_] = (int)eItemSlot.Empty;
 					SetOneSlot( iSlotKind_, eItemSlot.Empty );
 				} break;
 			}
 
-			if( iViewKind_ == 8 ) // Item Slot Shop
+			if( iViewKind_ == (int)eView.EmptySlot ) // Item Slot Shop
 			{
 				int index = -1;
 				for( int i = 0 ; i < 4 ; i++ )
 				{
-					if( pUserData_.iSlotInfo_[i] == 16 ) // EmptySlot = 16
+					if( pUserData_.iSlotInfo_[i] == (int)eItemSlot.Lock )
 					{
 						index = i;
 						break;
