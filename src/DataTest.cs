@@ -33,9 +33,6 @@ public class DataTest : MonoBehaviour
 
     private void ParseVersion(XmlDocument _p_Root)
     {
-        XmlNode pVersionNode;
-        pVersionNode = (_p_Root["IMSI_PINBALL_B_VERSION"])["Versions"];
-
         // main version
         s_MainVersion_ = XmlFunction.sGetAttribute(((_p_Root["IMSI_PINBALL_B_VERSION"])["Versions"]), "android", null);
         Debug.Log("Main ver: " + s_MainVersion_);
